@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine: what is attached to a GameObject.
+namespace UnityEngine;
+
+public class Component : Object
+{
+    public GameObject gameObject { get; internal set; }
+
+    public Transform transform => gameObject.transform;
+
+    public override string name { get => gameObject.name; set => gameObject.name = value; }
+
+    internal override bool isDestroyed => gameObject.destroyed;
+
+    public T GetComponent<T>() => gameObject.GetComponent<T>();
+}

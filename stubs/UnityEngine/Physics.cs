@@ -1,0 +1,23 @@
+// Stand-in for the Unity engine: rays against the boxes of active objects.
+namespace UnityEngine;
+
+public static class Physics
+{
+    /// <summary>
+    /// The nearest box that the ray enters. Boxes on layer 2 (Ignore Raycast) and a box that holds the
+    /// origin are passed over, and a zero direction hits nothing.
+    /// </summary>
+    public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
+    {
+        hitInfo = new RaycastHit { distance = float.PositiveInfinity };
+        foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
+        {
+            float distance = box.gameObject.layer == 2 ? float.PositiveInfinity : box.Entry(origin, direction.normalized);
+            if (distance < hitInfo.distance)
+            {
+                hitInfo = new RaycastHit { transform = box.transform, distance = distance };
+            }
+        }
+        return hitInfo.transform;
+    }
+}

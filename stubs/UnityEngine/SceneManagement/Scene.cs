@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine: a loaded scene.
+namespace UnityEngine.SceneManagement;
+
+public struct Scene
+{
+    internal Scene(string name)
+    {
+        this.name = name;
+    }
+
+    public string name { get; }
+}
