@@ -234,6 +234,7 @@ public class AIPlayer : MonoBehaviour
         // whatever follows the first five characters.
         level = scene.name.Substring(5);
         Debug.Log("Active scene is '" + level + "'.");
+        createColliderGrid();
     }
 
     private void DataTest()
@@ -347,7 +348,7 @@ public class AIPlayer : MonoBehaviour
 
 
 
-            // GridPivot must already exist (createColliderGrid makes it). The nine trigger boxes
+            // GridPivot is made once, by createColliderGrid in Start. The nine trigger boxes
             // are its children, so moving and turning the pivot keeps them around the player in
             // local front/right/back/left slots.
             GridPivot.transform.position = gameObject.transform.position;
@@ -1228,18 +1229,18 @@ public class AIPlayer : MonoBehaviour
             Vector3 retreatRandomDestination = new Vector3();
 
             // Grid cell 6 is the left slot and 2 the right one. The bot backs off to whichever
-            // side has no object.
-            if (gridObjects[6] == null)
+            // side has no object in its cell, else to a random back diagonal.
+            if (detectionArray[6] == null)
             {
                 retreatRandomDestination = (transform.right * -1) * retreatMaxDistance + transform.position;
             }
-            else if (gridObjects[2] == null)
+            else if (detectionArray[2] == null)
             {
                 retreatRandomDestination = (transform.right * 1) * retreatMaxDistance + transform.position;
             }
             else
             {
-                retreatRandomDestination = new Vector3(ways[UnityEngine.Random.Range(0, 2)], 0, -1) * retreatMaxDistance;
+                retreatRandomDestination = new Vector3(ways[UnityEngine.Random.Range(0, 2)], 0, -1) * retreatMaxDistance + transform.position;
             }
 
             agent.SetDestination(retreatRandomDestination);
