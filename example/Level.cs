@@ -34,7 +34,8 @@ public class Level
 
         player = new GameObject("Player");
         player.AddComponent<Rigidbody>();
-        player.AddComponent<NavMeshAgent>();
+        // Off while a person plays: switching the AI on turns it on.
+        player.AddComponent<NavMeshAgent>().enabled = false;
         player.AddComponent<InputControl>();
         player.AddComponent<Movement>();
         player.AddComponent<FPSPlayer>();
