@@ -10,9 +10,10 @@ public static class Physics
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
     {
         hitInfo = new RaycastHit { distance = float.PositiveInfinity };
+        Vector3 way = direction.normalized;
         foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
         {
-            float distance = box.gameObject.layer == 2 ? float.PositiveInfinity : box.Entry(origin, direction.normalized);
+            float distance = box.gameObject.layer == 2 ? float.PositiveInfinity : box.Entry(origin, way);
             if (distance < hitInfo.distance)
             {
                 hitInfo = new RaycastHit { transform = box.transform, distance = distance };
