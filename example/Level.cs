@@ -84,14 +84,14 @@ public class Level
         ai.InitParameters();
     }
 
-    public Weapon AddWeapon(WeaponID id, int ammo, int bulletsLeft)
+    public void AddWeapon(WeaponID id, int ammo, int bulletsLeft)
     {
-        Weapon weapon = AddChildren(weapons.gameObject, 1).GetChild(weapons.weapons.Count).gameObject.AddComponent<Weapon>();
+        Weapon weapon = new GameObject(id.ToString()).AddComponent<Weapon>();
+        weapon.transform.parent = weapons.transform;
         weapon.id = id;
         weapon.ammo = ammo;
         weapon.bulletsLeft = bulletsLeft;
         weapons.weapons.Add(weapon);
-        return weapon;
     }
 
     /// <summary>
