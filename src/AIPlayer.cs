@@ -386,9 +386,8 @@ public class AIPlayer : MonoBehaviour
                     }
                     else
                     {
-                        // Resetting to infinity makes the next selectClosestTarget pass start a
-                        // fresh minimum instead of keeping a value for an item that is out of
-                        // range.
+                        // An item out of range keeps no stored distance until the next
+                        // selectClosestTarget pass measures it again.
                         distanceToHealthPickup = float.PositiveInfinity;
                     }
 
@@ -494,8 +493,8 @@ public class AIPlayer : MonoBehaviour
 
             stateMachine();
 
-            // Any cached closest object that was destroyed has its stored minimum reset to
-            // infinity. Otherwise no remaining object could beat the old distance and be chosen.
+            // Any cached closest object that was destroyed has its stored distance reset to
+            // infinity, so no check acts on it before the next search.
             if (null == target)
             {
                 distanceToEnemy = float.PositiveInfinity;
@@ -1003,13 +1002,18 @@ public class AIPlayer : MonoBehaviour
     }
 
     /// <summary>
-    /// Each distance field is a running squared minimum that persists between calls. An object
-    /// replaces the current closest only if it is nearer than the stored minimum; a pickup also
-    /// needs a vertical gap under 4. Example: a stored 25 (5 units) is kept against a pickup at 36
-    /// (6 units).
+    /// Each call measures every distance field afresh, as a squared minimum over the objects just
+    /// found, so objects that moved are compared where they stand now. A pickup also needs a
+    /// vertical gap under 4.
     /// </summary>
     private void selectClosestTarget()
     {
+        distanceToHealthPickup = float.PositiveInfinity;
+        distanceToAmmoPickup = float.PositiveInfinity;
+        distanceToWeaponPickup = float.PositiveInfinity;
+        distanceToDroppedCubes = float.PositiveInfinity;
+        distanceToEnemy = float.PositiveInfinity;
+
         for (int i = 0; i < healthPickups.Length; i++)
         {
             Transform t = healthPickups[i].GetComponent<Transform>();

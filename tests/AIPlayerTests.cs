@@ -69,6 +69,10 @@ public class AIPlayerTests
         Assert.Same(level.farEnemy.transform, level.ai.target);
         Assert.Equal(Chase, level.ai.aiState);
         Assert.True(DistanceTo(level.farEnemy) < start - 5);
+        // Once it walks off, the other enemy is the nearest, though farther than it stood before.
+        level.farEnemy.transform.position = new Vector3(0, 0, 300);
+        Play(1);
+        Assert.Same(level.nearEnemy.transform, level.ai.target);
     }
 
     [Fact]
