@@ -1134,7 +1134,7 @@ public class AIPlayer : MonoBehaviour
 
         // The grid triggers sit on layer 2, the built-in Ignore Raycast layer, so this ray passes
         // through them.
-        if (Physics.Raycast(raycastPos, direction * attackRadius, out hit))
+        if (Physics.Raycast(raycastPos, transform.forward, out hit, attackRadius))
         {
             RaycastHitObject = hit.transform.gameObject;
             if (gridObjects[0].tag == "Enemy" && distanceToEnemy <= 30)

@@ -4,12 +4,12 @@ namespace UnityEngine;
 public static class Physics
 {
     /// <summary>
-    /// The nearest box that the ray enters. Boxes on layer 2 (Ignore Raycast) and a box that holds the
-    /// origin are passed over, and a zero direction hits nothing.
+    /// The nearest box that the ray enters within maxDistance. Boxes on layer 2 (Ignore Raycast) and a
+    /// box that holds the origin are passed over, and a zero direction hits nothing.
     /// </summary>
-    public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
+    public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
     {
-        hitInfo = new RaycastHit { distance = float.PositiveInfinity };
+        hitInfo = new RaycastHit { distance = maxDistance };
         Vector3 way = direction.normalized;
         foreach (BoxCollider box in Object.FindObjectsOfType<BoxCollider>())
         {
