@@ -190,7 +190,7 @@ public class AIPlayer : MonoBehaviour
     [SerializeField]
     private float retreatMaxDistance = 5f;
     private Coroutine retreatTimer;
-    private Coroutine underATTCK;
+    private Coroutine underAttackTimer;
     [SerializeField]
     private float timeNoLockMax = 5f;
     [SerializeField][ReadOnly]
@@ -1017,18 +1017,18 @@ public class AIPlayer : MonoBehaviour
         for (int i = 0; i < healthPickups.Length; i++)
         {
             Transform t = healthPickups[i].GetComponent<Transform>();
-            float distanceToHealthPicupAux = distanceToHealthPickup;
+            float distanceToHealthPickupAux = distanceToHealthPickup;
             distanceToHealthPickup = (new Vector3(t.position.x - transform.position.x,
             t.position.y - transform.position.y, t.position.z - transform.position.z)).sqrMagnitude;
             deltaHealthYpos = Mathf.Abs(t.position.y - transform.position.y);
 
-            if (distanceToHealthPickup < distanceToHealthPicupAux && deltaHealthYpos < 4f)
+            if (distanceToHealthPickup < distanceToHealthPickupAux && deltaHealthYpos < 4f)
             {
                 closestHeathPickup = healthPickups[i];
             }
             else
             {
-                distanceToHealthPickup = distanceToHealthPicupAux;
+                distanceToHealthPickup = distanceToHealthPickupAux;
             }
         }
 
@@ -1321,7 +1321,7 @@ public class AIPlayer : MonoBehaviour
     {
         weapons = playerWeapon.weapons;
         int currentWeaponIndex = playerWeapon.CurrentWeaponIndex;
-        int whiletCounter = 100;
+        int whileCounter = 100;
 
         if (!currentWeaponNoEmpty || isMelee)
         {
@@ -1345,11 +1345,11 @@ public class AIPlayer : MonoBehaviour
         {
             do
             {                
-                whiletCounter--;
+                whileCounter--;
                 playerWeapon.SwitchToNext();
                 Debug.LogFormat("Changing weapon: Current {0}, desired {1}", playerWeapon.CurrentWeaponIndex, currentWeaponIndex);
 
-            } while (currentWeaponIndex != playerWeapon.CurrentWeaponIndex && whiletCounter >0);
+            } while (currentWeaponIndex != playerWeapon.CurrentWeaponIndex && whileCounter >0);
         }
     }
 
@@ -1360,11 +1360,11 @@ public class AIPlayer : MonoBehaviour
     public void UnderAttack()
     {
         getHit = true;
-        if(underATTCK != null)
+        if(underAttackTimer != null)
         {
-            StopCoroutine(underATTCK);
+            StopCoroutine(underAttackTimer);
         }
-        underATTCK = StartCoroutine(ImUnderAttack());
+        underAttackTimer = StartCoroutine(ImUnderAttack());
     }
 
     IEnumerator ImUnderAttack()
