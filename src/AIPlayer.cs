@@ -759,7 +759,6 @@ public class AIPlayer : MonoBehaviour
     private void stateMachine()
     {
         Debug.LogFormat("<color=green><b>FINITE STATE MACHINE CALL</b></color>");
-        float currentWeaponAmmunition = playerWeapon.activeWeapon.ammo * (minimumAmmoPercentage / 100f);
         currentWeaponNoEmpty = checkAmmo();
 
         if (target)
@@ -989,7 +988,6 @@ public class AIPlayer : MonoBehaviour
     /// </summary>
     private void CicleWeapons()
     {
-        int totalWeapons = playerWeapon.Weapons.Count;
         int currentWeaponIndex = playerWeapon.CurrentWeaponIndex;
 
         if (playerWeapon.activeWeapon.ammo == 0)
