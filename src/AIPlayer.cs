@@ -1242,7 +1242,7 @@ public class AIPlayer : MonoBehaviour
             }
             else
             {
-                retreatRandomDestination = new Vector3(ways[UnityEngine.Random.Range(0, 2)], 0, -1) * retreatMaxDistance + transform.position;
+                retreatRandomDestination = new Vector3(ways[UnityEngine.Random.Range(0, ways.Length)], 0, -1) * retreatMaxDistance + transform.position;
             }
 
             agent.SetDestination(retreatRandomDestination);
