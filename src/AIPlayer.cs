@@ -1016,8 +1016,7 @@ public class AIPlayer : MonoBehaviour
         {
             Transform t = healthPickups[i].GetComponent<Transform>();
             float distanceToHealthPickupAux = distanceToHealthPickup;
-            distanceToHealthPickup = (new Vector3(t.position.x - transform.position.x,
-            t.position.y - transform.position.y, t.position.z - transform.position.z)).sqrMagnitude;
+            distanceToHealthPickup = (t.position - transform.position).sqrMagnitude;
             deltaHealthYpos = Mathf.Abs(t.position.y - transform.position.y);
 
             if (distanceToHealthPickup < distanceToHealthPickupAux && deltaHealthYpos < 4f)
@@ -1034,8 +1033,7 @@ public class AIPlayer : MonoBehaviour
         {
             Transform t = ammoPickups[i].GetComponent<Transform>();
             float distanceToAmmoPickupAux = distanceToAmmoPickup;
-            distanceToAmmoPickup = (new Vector3(t.position.x - transform.position.x, 
-            t.position.y - transform.position.y, t.position.z - transform.position.z)).sqrMagnitude;
+            distanceToAmmoPickup = (t.position - transform.position).sqrMagnitude;
             deltaAmmoYpos = Mathf.Abs(t.position.y - transform.position.y);
 
             if (distanceToAmmoPickup < distanceToAmmoPickupAux && deltaAmmoYpos < 4f)
@@ -1052,8 +1050,7 @@ public class AIPlayer : MonoBehaviour
         {
             Transform t = weaponPickups[i].GetComponent<Transform>();
             float distanceToWeaponPickupAux = distanceToWeaponPickup;
-            distanceToWeaponPickup = (new Vector3(t.position.x - transform.position.x, 
-            t.position.y - transform.position.y, t.position.z - transform.position.z)).sqrMagnitude;
+            distanceToWeaponPickup = (t.position - transform.position).sqrMagnitude;
             deltaWeaponYpos = Mathf.Abs(t.position.y - transform.position.y);
 
             if (distanceToWeaponPickup < distanceToWeaponPickupAux && deltaWeaponYpos < 4f)
@@ -1070,8 +1067,7 @@ public class AIPlayer : MonoBehaviour
         {
             Transform t = droppedCubesPickups[i].GetComponent<Transform>();
             float distanceToDroppedCubesAux = distanceToDroppedCubes;
-            distanceToDroppedCubes = (new Vector3(t.position.x - transform.position.x, 
-            t.position.y - transform.position.y, t.position.z - transform.position.z)).sqrMagnitude;
+            distanceToDroppedCubes = (t.position - transform.position).sqrMagnitude;
             deltaCubeYpos = Mathf.Abs(t.position.y - transform.position.y);
 
             if (distanceToDroppedCubes < distanceToDroppedCubesAux && deltaCubeYpos < 4f )
@@ -1089,7 +1085,7 @@ public class AIPlayer : MonoBehaviour
             // Enemies have no height limit, and target always follows the nearest enemy found.
             Transform t = enemies[i].GetComponent<Transform>();
             float distanceEnemyAux = distanceToEnemy;
-            distanceToEnemy = (new Vector3(t.position.x - transform.position.x, t.position.y - transform.position.y, t.position.z - transform.position.z)).sqrMagnitude;
+            distanceToEnemy = (t.position - transform.position).sqrMagnitude;
 
             if (distanceToEnemy < distanceEnemyAux)
             {
