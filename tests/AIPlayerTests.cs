@@ -10,7 +10,7 @@ using static AIPlayer.AIState;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job of AIPlayer, played through the level that example/ builds and the stand-in's frames.
+/// What AIPlayer does, played through the level that example/ builds and the stand-in's frames.
 /// </summary>
 public class AIPlayerTests
 {
